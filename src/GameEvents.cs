@@ -96,7 +96,7 @@ public class GameEvents : MonoBehaviour
     {
         if (AskNotificationsWindow.gameObject.activeInHierarchy)
         {
-            DataHolder.instance.SetCommand("Asknotif", "Ask");
+            DataHolder.instance.SetCommand("AskNotif", "Ask");
             AskNotificationsWindow.gameObject.SetActive(false);
         }
     }

@@ -557,6 +557,7 @@ public class GameManager : MonoBehaviour {
 	{
 		if (EndTutorialEvent != null)
 			EndTutorialEvent.Invoke();
+		PlayerPrefs.SetInt("TutorialDisabled", 1);
 		Analytics.CustomEvent("TUTORIAL_FINISHED");
 	}
 
@@ -700,6 +701,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		PlayerController.instance.DieEvent += EndGame;
+		PlayerController.instance.CoinCollectEvent += delegate { AddInGameCoins(1); };
 	}
 
 	private IEnumerator SubscribeToAdEvents()
@@ -927,6 +929,7 @@ public class GameManager : MonoBehaviour {
 
 	public void ChangeCharacter(string name){
 		UnsubscribeToPlayerEvents();
+		DestroyImmediate(player);
 		PlayerPrefs.SetString("PLAYER", name);
 		InitPlayer();
 	}
@@ -978,6 +981,7 @@ public class GameManager : MonoBehaviour {
 		{
 			yield return null;
 		}
+		GameEvents.instance.RateEvent += ShowRateUs;
 	}
 
 	IEnumerator CutRopeFeedback(){
@@ -1422,7 +1426,7 @@ public class GameManager : MonoBehaviour {
 
 		AnalyticsManager.instance.LogEvent("Score", new Dictionary<string, string>() { { "Local Score", score.ToString() } });
 
-		int total = StartCoins - coins > 0 ? StartCoins - coins : 0;
+		int total = coins - StartCoins > 0 ? coins - StartCoins : 0;
 		if (isGifty)
 		{
 			string Balloon = PlayerPrefs.GetString("OLDPLAYER");
@@ -1735,6 +1739,7 @@ public class GameManager : MonoBehaviour {
 		if (!isADContinue)
 		{
 			AddCoins(-_coinsToContinue);
+			player.GetComponent<PlayerController>().die = false;
 			player.GetComponent<PlayerController>().ContinueFromThisPoint();
 			AnalyticsManager.instance.LogEvent("Continue from this Point", null);
 		}

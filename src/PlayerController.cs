@@ -117,7 +117,7 @@ public class PlayerController : MonoBehaviour {
         // With no GameManager input stays live; only the home state blocks movement.
         if (GameManager.instance != null)
         {
-            if (GameManager.instance._gameState == GameManager.eGameState.phome)
+            if (GameManager.instance._gameState == GameState.MainMenu)
             {
                 return;
             }
@@ -410,9 +410,9 @@ public class PlayerController : MonoBehaviour {
             animator.SetTrigger("Blow");
         }
         
-        // Integer Random.Range excludes its maximum, so picks come from index 0 to Length-3,
+        // Integer Random.Range excludes its maximum, so picks come from index 0 to Length-2,
         // keeping the final explosion clip out.
-        AudioClip tmpClip = _blowsFX[Random.Range(0, _blowsFX.Length-2)];
+        AudioClip tmpClip = _blowsFX[Random.Range(0, _blowsFX.Length-1)];
         AudioManager.instance.Play(tmpClip, 0.9f, 1f, 0.9f, 1.0f);
         _string.GetComponent<Animator>().Play("Blow");
         if(BlowEvent!=null) {BlowEvent.Invoke();}
@@ -714,7 +714,7 @@ public class PlayerController : MonoBehaviour {
             yield return new WaitForFixedUpdate();
             if(transform.position.y > LastYPosition+2)
             {
-                GameManager.instance.AddScore();
+                GameManager.instance.AddScore(1);
                 LastYPosition = (int) transform.position.y;
             }
 

@@ -28,10 +28,10 @@ public class RestorePurchasesManager : MonoBehaviour
         switch (index)
         {
             case 0:
-                PlayerPrefs.SetInt("999Super Coin", 1);
+                PlayerPrefs.SetInt("999SUPER COIN", 1);
                 break; 
             case 1:
-                PlayerPrefs.SetInt("996Golden Gifty", 1);
+                PlayerPrefs.SetInt("996GOLDEN GIFTY", 1);
                 break;
         }
     }

@@ -88,7 +88,7 @@ public class SettingsManager : MonoBehaviour
 
     public void ToggleSwapFX()
     {
-        // Only the button image changes here; no setting is saved.
+        PlayerPrefs.SetInt("FX", PlayerPrefs.GetInt("FX") == 1 ? 0 : 1);
         if (bttFx.GetComponent<Image>().sprite == _offSprite)
         {
             bttFx.GetComponent<Image>().sprite = _onSprite;
@@ -99,7 +99,8 @@ public class SettingsManager : MonoBehaviour
 
     public void ToggleSwapMusic()
     {
-        // Only the button image changes here; no setting is saved.
+        PlayerPrefs.SetInt("MUSIC", PlayerPrefs.GetInt("MUSIC") == 1 ? 0 : 1);
+        MusicManager._instance.PlayMenuMusic();
         if (bttMusic.GetComponent<Image>().sprite == _offSprite)
         {
             bttMusic.GetComponent<Image>().sprite = _onSprite;

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class BGParallax : MonoBehaviour
+{
+	public BGParallax ChainObject;
+	public Renderer mRenderer;
+
+	void Awake()
+	{
+		if (mRenderer == null)
+		{
+			mRenderer = GetComponent<Renderer>();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+public enum GameState
+{
+	NotReady,
+	MainMenu,
+	Tutorial,
+	Game,
+	GameOver
+}

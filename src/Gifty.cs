@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Gifty
+{
+	public string Message;
+}

@@ -1,0 +1,21 @@
+public enum eAchievements
+{
+	Takeoff,
+	SkyPilot,
+	AerostaticBalloon,
+	SPAAAAAAAAACE,
+	AtLeast,
+	AmbiciousBalloon,
+	WhatAreYouBuying,
+	RichDude,
+	MoneyHoneyMoney,
+	Majestic,
+	RoughBalloon,
+	Spiked,
+	DrBeeees,
+	ThatHurts,
+	LearnToFly,
+	DeadNoPls,
+	FlyYouFool,
+	YouAreNotAlone
+}

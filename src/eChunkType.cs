@@ -1,0 +1,5 @@
+public enum eChunkType
+{
+	Normal,
+	Gifty
+}

@@ -1,0 +1,7 @@
+public enum eProps
+{
+	Birds,
+	Worms,
+	Butterfly,
+	Waterfall
+}
