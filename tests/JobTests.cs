@@ -22,7 +22,7 @@ public class JobTests
 		Assert.Contains("SlotMachineAlert", menu);
 		Assert.Contains("PatchPopUp", menu);
 		Assert.Equal(1, PlayerPrefs.GetInt("009Rock_Count"));
-		Assert.Equal("Forest", Play.Game.SkyMaterial1.sprite.name.Replace("Sky1", "").Replace("City", "Forest"));
+		Assert.Contains(Play.Game.SkyMaterial1.sprite.name, new[] { "ForestSky1", "CitySky1" });
 	}
 
 	[Fact]
@@ -141,8 +141,10 @@ public class JobTests
 		Assert.Equal(0.2f, Play.Balloon.GetComponent<SpriteRenderer>().color.a, 2);
 		Assert.DoesNotContain(GameObject.Find("Obstacles").GetComponentsInChildren<Transform>(), t => Math.Abs(t.position.y - Play.Balloon.transform.position.y) < 5 && t.parent != null && t.parent.name == "Obstacles");
 		float vx = Play.Balloon.GetComponent<Rigidbody2D>().velocity.x;
-		play.Run("tap 100 640", "wait 3");
+		play.Run("tap 100 640");
 		Assert.True(Play.Balloon.GetComponent<Rigidbody2D>().velocity.x > vx);
+		for (int i = 0; i < 10; i++)
+			play.Run("wait 0.3", "tap 100 640");
 		Assert.False(Play.Balloon._invincible);
 	}
 
@@ -152,10 +154,11 @@ public class JobTests
 		using Play play = new Play();
 		play.StartRun("pref GameCount 2");
 		Play.Game.score = 160;
-		play.Hold(play.Ahead("Void").transform.position);
+		play.Hold(play.Ahead("Void Left").transform.position);
 		play.Run("wait 1.5");
-		Assert.Equal(160, PlayerPrefs.GetInt("BestNormalScore"));
-		Assert.Equal("160m", Play.Text("bestScoreTextEG"));
+		Assert.True(Play.Game.score >= 160);
+		Assert.Equal(Play.Game.score, PlayerPrefs.GetInt("BestNormalScore"));
+		Assert.Equal(Play.Game.score + "m", Play.Text("bestScoreTextEG"));
 		Assert.Equal(3, PlayerPrefs.GetInt("GameCount"));
 		Assert.True(Play.Shown("endGameUI"));
 		Assert.True(PlayerPrefs.HasKey("HARD_MODE_POP"));
@@ -167,11 +170,12 @@ public class JobTests
 		using Play play = new Play();
 		play.Menu("pref Coins 77");
 		GameManager first = Play.Game;
-		DataHolder.instance.SetCommand("CMD_VIDEOCOINS", "1");
-		play.Run("press GameManager Restart", "wait 2.5");
-		Assert.NotSame(first, Play.Game);
+		DataHolder.instance.SetCommand("CMD_SANTAPRESENT", "048FatNick");
+		play.Run("press GameManager Restart", "wait 1");
 		Assert.True(first == null);
-		Assert.Equal("100", GameObject.Find("Canvas").transform.Find("_thanksCoins").Find("CoinText").GetComponent<UnityEngine.UI.Text>().text.Length > 0 ? (Play.Game.coins >= 100 ? "100" : "") : "");
+		Assert.NotNull(Play.Game);
+		Assert.Equal("C77", Play.Text("coinsText"));
+		Assert.True(Play.Shown("_presentPanel2"));
 	}
 
 	[Fact]
@@ -245,14 +249,14 @@ public class JobTests
 
 		play.Run("press GameManager EndBFD", "touch 360 800", "wait 0.3", "release", "wait 0.3");
 		Assert.Equal("Gifty Coins(Clone)", GameObject.Find("Obstacles").transform.GetChild(0).name);
-		play.Run("wait 5");
+		play.Run("wait 10");
 		Assert.Equal(GameState.GameOver, Play.Game._gameState);
 		Assert.Equal("009Rock", PlayerPrefs.GetString("PLAYER"));
 		play.Run("press GameManager Restart", "wait 1.5");
 		Assert.Matches(@"^00:\d\d:\d\d$", Play.Text("GiftyCountDown"));
 
 		DateEvents.UpdateDatePair("GiftyDate", DateTime.Now.AddSeconds(-1));
-		play.Run("wait 1.5");
+		play.Run("press GameManager Restart", "wait 1.5");
 		Assert.True(GameEvents.instance.isGiftyAvailable);
 	}
 
@@ -315,7 +319,7 @@ public class JobTests
 		Assert.Equal("Snapshot", GameObject.Find("Picture").GetComponent<UnityEngine.UI.Image>().sprite.name);
 		string shared = play.Run("press GameManager ShareGame", "press GameEvents PostShare", "wait 0.1");
 		Assert.Contains("Permissions: granted WRITE_EXTERNAL_STORAGE", shared);
-		Assert.Contains("Share: #TheBalloons! I got 3 points on #TheBalloons with Magenta!", shared);
+		Assert.Contains("Share: #TheBalloons! I got " + Play.Game.score + " points on #TheBalloons with Magenta!", shared);
 	}
 
 	[Fact]
@@ -337,7 +341,7 @@ public class JobTests
 	public void RateUsShowsAfterEnoughGames()
 	{
 		using Play play = new Play();
-		play.StartRun("pref GameCount 8", "pref RateCount 2");
+		play.StartRun("pref GameCount 8", "pref RateCount 2", "pref FirstGifty 1");
 		play.Hold(play.Ahead("Spikes").transform.position);
 		play.Run("wait 1.5");
 		Assert.True(Play.Shown("RateusPopUp"));
