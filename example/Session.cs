@@ -53,11 +53,11 @@ public class Session
 				Engine.Frame();
 				break;
 			case "pref":
-				string value = string.Join(" ", words, 2, words.Length - 2);
+				string key = string.Join(" ", words, 1, words.Length - 2), value = words[words.Length - 1];
 				if (int.TryParse(value, out int number))
-					PlayerPrefs.SetInt(words[1], number);
+					PlayerPrefs.SetInt(key, number);
 				else
-					PlayerPrefs.SetString(words[1], value);
+					PlayerPrefs.SetString(key, value);
 				break;
 			case "pause":
 				Engine.Pause(true);
