@@ -51,7 +51,12 @@ public class RuleTests
 			Assert.Equal("ContinueAds", Play.Game._continuePanelRenderer.sprite.name);
 			Assert.Contains("Show rewardedVideo -> Finished", play.Run("press GameManager ContinueFromThisPointPlayer"));
 			Assert.False(Play.Balloon.die);
-			play.Run("wait 3.2");
+			while (Play.Balloon._invincible)
+			{
+				play.Hold(new Vector3(0, Camera.main.transform.position.y, 0));
+				play.Run("wait 0.2");
+			}
+			Assert.False(Play.Balloon.die);
 			play.Hold(play.Ahead("Dart").transform.position);
 			Assert.True(Play.Balloon.die);
 			play.Run("wait 1");
