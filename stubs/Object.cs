@@ -201,7 +201,6 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

@@ -226,7 +226,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Abs(float a) { return Math.Abs(a); }
     }
 
