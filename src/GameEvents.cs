@@ -59,6 +59,7 @@ public class GameEvents : MonoBehaviour
         GameManager.instance.PreStartGameEvent += DisableWindow; 
         GameManager.instance.SuscribeToAdPopUp();
         PlayerController.instance.ExplodeEvent += PostScreenPicture;
+        GameManager.instance.InitPlayerEvent += delegate { GameManager.instance.player.GetComponent<PlayerController>().ExplodeEvent += PostScreenPicture; };
         AdManager.Instance.InitializeAds();
         lCanvas = GameObject.Find("Canvas");
         if (!PlayerPrefs.HasKey("LastAd"))
@@ -344,6 +345,7 @@ public class GameEvents : MonoBehaviour
     {
         PlayerPrefs.SetInt("ControlSelected", 1);
         PlayerPrefs.SetInt("PlayerDirection",(Value == true)? 1:0);
+        PlayerController.instance.inverted = Value;
         HideControlWindow();
     }
     public void ToogleController()
@@ -782,7 +784,7 @@ public class GameEvents : MonoBehaviour
         PlayerPrefs.SetString("PLAYER", GiftyName);
         SantaBanner.SetActive(false);
         DataHolder.instance.SetCommand("CMD_BFD", GiftyName);
-        DataHolder.instance.SetCommand("CMD_PRESENT", GiftyName);
+        DataHolder.instance.SetCommand("CMD_SANTAPRESENT", GiftyName);
         Application.LoadLevel(Application.loadedLevel);
     }
     public void SetGiftyCommand()
@@ -819,7 +821,7 @@ public class GameEvents : MonoBehaviour
     }
     public void SetFutureNotifications()
     {
-        if (PlayerPrefs.GetInt("GameCount") > 3)
+        if (PlayerPrefs.GetInt("GameCount") > 3 && PlayerPrefs.GetInt("CanNotify") == 1)
         {
             if (GetGiftyDate() != DateTime.MinValue)
             {

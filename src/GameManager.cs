@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour {
 
 	private Vector2 StartDrag = Vector2.zero;
 	private Vector2 CurrentDrag = Vector2.zero;
-	private GameObject player;
+	public GameObject player;
 	public string selectedPlayer = string.Empty;
 
 	public bool isGifty;
@@ -1904,7 +1904,7 @@ public class GameManager : MonoBehaviour {
 			if (aux != 1)
 			{
 				bool isFree = false;
-				for (int j = 0; j < _freeBalloons.Length -1; j++)
+				for (int j = 0; j < _freeBalloons.Length; j++)
 				{
 					Debug.Log("Players: " + _players[i].ToUpper() + " - " + _freeBalloons[j].ToUpper());
 					if (_players[i].ToUpper() == _freeBalloons[j].ToUpper())

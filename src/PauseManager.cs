@@ -8,6 +8,7 @@ public class PauseManager : MonoBehaviour
 
 	void Awake()
 	{
+		Time.timeScale = 1f;
 		if (instance == null)
 		{
 			instance = this;

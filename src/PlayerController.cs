@@ -609,9 +609,10 @@ public class PlayerController : MonoBehaviour {
 
                     animator.SetTrigger("Explode");
                     _string.GetComponent<Animator>().Play("Explode");
-                    // Zero gravity holds the exploded player in place while the continue panel is
-                    // open; return skips Die so the object survives.
+                    // Zero gravity and velocity hold the exploded player in place while the continue
+                    // panel is open; return skips Die so the object survives.
                     rbody.gravityScale = 0;
+                    rbody.velocity = Vector2.zero;
                     return;
                 }
             }

@@ -9,12 +9,13 @@ public class PlayerParticleController : MonoBehaviour {
 
 	// Use this for initialization
 	IEnumerator Start () {
-        // Polls each physics step until the player exists, then subscribes once.
+        // Polls each physics step until the player exists, then subscribes, and to each new balloon.
         while(PlayerController.instance == null)
         {
             yield return new WaitForFixedUpdate();
         }
         PlayerController.instance.ColliderContactEvent+=SpawnDust;
+        GameManager.instance.InitPlayerEvent += delegate { GameManager.instance.player.GetComponent<PlayerController>().ColliderContactEvent += SpawnDust; };
 	}
 
     void SpawnDust(Vector3 Direction)

@@ -34,6 +34,7 @@ public class SettingsManager : MonoBehaviour
         swapFriends = PlayerPrefs.GetInt("FRIEND_SCORES") == 1;
 
         bttNotifs.GetComponent<Image>().sprite = notifSetting ? _onControls : _offControls;
+        bttFriends.GetComponent<Image>().sprite = swapFriends ? _onControls : _offControls;
 
         if (settingsFx)
         {

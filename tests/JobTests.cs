@@ -130,8 +130,10 @@ public class JobTests
 		play.StartRun("pref Coins 100");
 		Play.Game.score = 10;
 		play.Hold(play.Ahead("Dart").transform.position);
+		float hit = Play.Balloon.transform.position.y;
 		play.Run("wait 1");
 		Assert.True(Play.Shown("_continuePanel"));
+		Assert.Equal(hit, Play.Balloon.transform.position.y, 3);
 		Assert.Equal("C 30", Play.Text("_continueCoins"));
 
 		play.Run("press GameManager ContinueFromThisPointPlayer");
@@ -168,11 +170,12 @@ public class JobTests
 	public void RestartReloadsKeepingSavedDataAndCommands()
 	{
 		using Play play = new Play();
-		play.Menu("pref Coins 77");
+		play.StartRun("pref Coins 77");
 		GameManager first = Play.Game;
 		DataHolder.instance.SetCommand("CMD_SANTAPRESENT", "048FatNick");
-		play.Run("press GameManager Restart", "wait 1");
+		play.Run("pause", "press GameManager Restart", "wait 1");
 		Assert.True(first == null);
+		Assert.Equal(GameState.MainMenu, Play.Game._gameState);
 		Assert.NotNull(Play.Game);
 		Assert.Equal("C77", Play.Text("coinsText"));
 		Assert.True(Play.Shown("_presentPanel2"));
@@ -204,8 +207,8 @@ public class JobTests
 		Assert.Equal(0, PlayerPrefs.GetInt("PlayerDirection"));
 		Assert.Equal(1, PlayerPrefs.GetInt("CanNotify"));
 		Assert.Contains("sounds: \n", play.Run("show").Replace("\r", ""));
-		string shown = play.Run("press GameManager Restart", "wait 1", "show");
-		Assert.Contains("bttMusic [Off], bttFx [Off], bttControls [OnControls], bttNotifs [OnControls]", shown);
+		string shown = play.Run("pref FRIEND_SCORES 1", "press GameManager Restart", "wait 1", "show");
+		Assert.Contains("bttMusic [Off], bttFx [Off], bttControls [OnControls], bttNotifs [OnControls], bttFriends [OnControls]", shown);
 		Assert.Contains("sounds: \n", shown.Replace("\r", ""));
 		play.Run("pref TutorialDisabled 1", "touch 360 800", "wait 0.3", "release", "tap 100 640");
 		Assert.Contains("sounds: \n", play.Run("show").Replace("\r", ""));
@@ -274,6 +277,8 @@ public class JobTests
 		DateEvents.UpdateDatePair("GiftyDate", DateTime.Now.AddHours(1));
 		Assert.Contains("Notifications: scheduled \"The Balloons: Gifty is waiting for you!\"", play.Run("pause"));
 		Assert.Contains("Notifications: cancel all", play.Run("resume"));
+		play.Run("press SettingsManager ToogleNotifications");
+		Assert.DoesNotContain("scheduled", play.Run("pause"));
 	}
 
 	[Fact]
@@ -293,6 +298,12 @@ public class JobTests
 		Assert.True(Play.Shown("_presentPanel2"));
 		play.Run("press GameManager HideSecondPresentPanel", "press GameEvents FirstSantaEvent", "wait 1");
 		Assert.Equal("048FatNick", Play.Balloon._skinName);
+		play.Run("press GameManager EndBFD");
+		Assert.True(Play.Shown("_presentPanel2"));
+
+		play.Run("pref 012BEE 1", "pref 017UNICORN 1", "press GameManager ShowPresentPanel", "press GameManager OpenPresent", "wait 1");
+		Assert.False(Play.Shown("_presentPanel"));
+		Assert.Equal(0, PlayerPrefs.GetInt("009ROCK"));
 	}
 
 	[Fact]
@@ -332,9 +343,10 @@ public class JobTests
 		play.Run("press GameEvents SetControllerInverted false");
 		Assert.False(Play.Shown("ControlWindow"));
 		Assert.Equal(0, PlayerPrefs.GetInt("PlayerDirection"));
+		Assert.False(Play.Balloon.inverted);
 		play.Run("press GameEvents ToogleController");
 		Assert.Equal(1, PlayerPrefs.GetInt("PlayerDirection"));
-		Assert.False(Play.Balloon.inverted);
+		Assert.True(Play.Balloon.inverted);
 	}
 
 	[Fact]
@@ -400,11 +412,17 @@ public class JobTests
 	public void ChangingTheBalloonLeavesOneBalloon()
 	{
 		using Play play = new Play();
-		play.Menu();
+		play.Menu("pref TutorialDisabled 1");
 		play.Run("press GameManager ChangeCharacter 012Bee", "wait 0.1");
 		Assert.Equal("012Bee", Play.Balloon._skinName);
 		Assert.Single(UnityEngine.Object.FindObjectOfType<Camera>().GetComponents<Camera>());
 		Assert.Single(GameObject.Find("Rope").GetComponentsInChildren<PlayerController>());
+		play.Run("touch 360 800", "wait 0.3", "release", "wait 0.3");
+		play.Hold(play.Ahead("Wall Left").transform.position + new Vector3(0.5f, 0, 0));
+		Assert.True(Play.Shown("Dust(Clone)"));
+		play.Hold(play.Ahead("Spikes").transform.position);
+		play.Run("wait 1.5");
+		Assert.Equal("Snapshot", GameObject.Find("Picture").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
 		play.Run("pref PLAYER Random", "pref 017UNICORN 1", "press GameManager Restart", "wait 1");
 		Assert.Equal("017Unicorn", Play.Balloon._skinName);
