@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +14,15 @@ public static class Program
 		while ((line = Console.ReadLine()) != null)
 		{
 			Console.WriteLine("> " + line);
-			session.Execute(line);
+			try
+			{
+				session.Execute(line);
+			}
+			catch (Exception e)
+			{
+				Exception cause = e is TargetInvocationException ? e.InnerException : e;
+				Console.WriteLine("Command failed: " + cause.GetType().Name + ": " + cause.Message);
+			}
 		}
 		Engine.Quit();
 	}
