@@ -13,6 +13,7 @@ public static class Scene
 	public static readonly string[] Skins = { "001Magenta", "009Rock", "012Bee", "017Unicorn", "048FatNick", "998Gifty", "996Golden Gifty" };
 	public static readonly string[] ProductIds = { "com.example.balloons.supercoin", "com.example.balloons.goldengifty" };
 	public const int RopeLayer = 8;
+	static readonly Vector2 SkySize = new Vector2(10, 37), BackgroundSize = new Vector2(6, 10);
 
 	static GameObject dustPrefab, markPrefab;
 	static GameObject[] backgrounds, normalChunks, giftyChunks;
@@ -26,7 +27,7 @@ public static class Scene
 		Engine.LoadScene(0);
 	}
 
-	static Sprite Art(string name) { return new Sprite { name = name }; }
+	static Sprite Art(string name, Vector2 size = default) { return new Sprite { name = name, bounds = new Bounds(Vector3.zero, size) }; }
 
 	static AudioClip Sound(string name, float length = 0.3f) { return new AudioClip { name = name, length = length }; }
 
@@ -54,10 +55,10 @@ public static class Scene
 		return label;
 	}
 
-	static SpriteRenderer Sprite(string name, Transform parent, string art)
+	static SpriteRenderer Sprite(string name, Transform parent, string art, Vector2 size = default)
 	{
 		SpriteRenderer renderer = Make(name, parent).AddComponent<SpriteRenderer>();
-		renderer.sprite = Art(art);
+		renderer.sprite = Art(art, size);
 		return renderer;
 	}
 
@@ -120,7 +121,10 @@ public static class Scene
 		markPrefab = Engine.Prefab("ScoreMark", typeof(SpriteRenderer));
 		backgrounds = new GameObject[3];
 		for (int i = 0; i < backgrounds.Length; i++)
-			backgrounds[i] = Engine.Prefab("Background" + (i + 1), typeof(SpriteRenderer));
+		{
+			backgrounds[i] = Engine.Prefab("Background" + (i + 1), typeof(SpriteRenderer), typeof(BGParallax));
+			backgrounds[i].GetComponent<SpriteRenderer>().sprite = Art("bg", BackgroundSize);
+		}
 
 		normalChunks = new[] { Chunk("Level Spikes", "Spikes"), Chunk("Level Darts", "Dart"), Chunk("Level Waterfall", "Waterfall") };
 		giftyChunks = new[] { Chunk("Gifty Coins", null) };
@@ -307,8 +311,8 @@ public static class Scene
 		SpriteRenderer[] skies = new SpriteRenderer[4];
 		for (int i = 0; i < skies.Length; i++)
 		{
-			skies[i] = Sprite("Sky" + (i + 1), null, "sky");
-			skies[i].transform.position = new Vector3(0, i * 10, 0);
+			skies[i] = Sprite("Sky" + (i + 1), null, "sky", SkySize);
+			skies[i].transform.position = new Vector3(0, i * SkySize.y, 0);
 			skies[i].gameObject.AddComponent<BGParallax>();
 		}
 		for (int i = 0; i < skies.Length; i++)
@@ -320,8 +324,8 @@ public static class Scene
 		gm.BGSprites = new[] { Sprite("BG1", null, "bg"), Sprite("BG2", null, "bg"), Sprite("BG3", null, "bg") };
 		gm.LevelAssets = new[] { Assets("Forest"), Assets("City") };
 		gm.CharacterAssets = new[] { Assets("001Magenta") };
-		gm.SpaceBGs = new[] { Art("SpaceBG1"), Art("SpaceBG2") };
-		gm.SpaceParallaxSprites = new[] { Art("SpaceParallax") };
+		gm.SpaceBGs = new[] { Art("SpaceBG1", BackgroundSize), Art("SpaceBG2", BackgroundSize) };
+		gm.SpaceParallaxSprites = new[] { Art("SpaceParallax", SkySize) };
 		gm.spaceLevelSkin = new Texture { name = "SpaceLevel" };
 		gm.spaceLevelEdge = new Texture { name = "SpaceEdge" };
 	}
@@ -334,9 +338,9 @@ public static class Scene
 			LevelTexture = new Texture { name = name + "Level" },
 			Edge = new Texture { name = name + "Edge" },
 			Base = Art(name + "Base"),
-			Sky1 = Art(name + "Sky1"),
-			Sky2 = Art(name + "Sky2"),
-			BgTextures = new[] { Art(name + "BG1"), Art(name + "BG2"), Art(name + "BG3") }
+			Sky1 = Art(name + "Sky1", SkySize),
+			Sky2 = Art(name + "Sky2", SkySize),
+			BgTextures = new[] { Art(name + "BG1", BackgroundSize), Art(name + "BG2", BackgroundSize), Art(name + "BG3", BackgroundSize) }
 		};
 	}
 

@@ -19,6 +19,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
+        /// <summary>The sprite's extent around its pivot, in world units (set by the host).</summary>
+        public Bounds bounds;
+
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return new Sprite { name = "Snapshot" }; }
     }
 
@@ -35,13 +38,20 @@ namespace UnityEngine
         public bool enabled = true;
         public string sortingLayerName = "Default";
 
-        public bool isVisible { get { Camera c = Camera.main; return enabled && gameObject.activeInHierarchy && c != null && c.Sees(transform.position); } }
+        public Bounds bounds { get { return new Bounds(transform.position + LocalBounds.center, LocalBounds.size); } }
+
+        /// <summary>Whether the renderer's extent overlaps the main camera's view.</summary>
+        public bool isVisible { get { Camera c = Camera.main; return enabled && gameObject.activeInHierarchy && c != null && c.Sees(bounds); } }
+
+        internal virtual Bounds LocalBounds { get { return new Bounds(); } }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
+
+        internal override Bounds LocalBounds { get { return sprite == null ? new Bounds() : sprite.bounds; } }
     }
 
     public class AudioClip : Object

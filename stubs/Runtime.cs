@@ -114,10 +114,10 @@ namespace UnityEngine
             return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
         }
 
-        internal bool Sees(Vector3 p)
+        internal bool Sees(Bounds b)
         {
-            Vector3 s = WorldToScreenPoint(p);
-            return s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
+            Vector3 min = WorldToScreenPoint(b.min), max = WorldToScreenPoint(b.max);
+            return max.x >= 0 && min.x <= Screen.width && max.y >= 0 && min.y <= Screen.height;
         }
     }
 

@@ -92,6 +92,15 @@ public class JobTests
 		Play.Balloon.GetComponent<Rigidbody2D>().gravityScale = 0;
 		play.Run("wait 24.1");
 		Assert.Equal("SpaceLevel", Play.Game.LevelMaterial.GetTexture("_MainTex").name);
+		bool seen = false;
+		for (int i = 0; i < 200 && !seen; i++)
+		{
+			play.Hold(Play.Balloon.transform.position + new Vector3(0, 1, 0));
+			float y = Camera.main.WorldToScreenPoint(Play.Game.TransitionScreen.transform.position).y;
+			seen = y >= 0 && y <= Screen.height;
+		}
+		Assert.True(seen);
+		Assert.Equal("SpaceParallax", Play.Game.SkyMaterial1.sprite.name);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -221,6 +222,31 @@ public class RuleTests
 		int coins = Play.Game.coins;
 		play.Hold(coin.transform.position);
 		Assert.Equal(coins + 2, Play.Game.coins);
+	}
+
+	[Fact]
+	public void BackgroundsBelowTheViewAreSpawnedAgain()
+	{
+		using Play play = new Play();
+		play.StartRun();
+		HashSet<GameObject> shown = new HashSet<GameObject>(), gone = new HashSet<GameObject>();
+		bool again = false;
+		for (int i = 0; i < 2000 && !again; i++)
+		{
+			play.Hold(Play.Balloon.transform.position + new Vector3(0, 0.4f, 0));
+			foreach (GameObject bg in shown)
+			{
+				if (!bg.activeSelf && gone.Add(bg))
+					Assert.True(bg.transform.position.y < Camera.main.transform.position.y - 5);
+			}
+			foreach (GameObject prefab in Play.Game.bgPrefabs1)
+			{
+				GameObject bg = GameObject.Find(prefab.name + "(Clone)");
+				if (bg != null)
+					again |= !shown.Add(bg) && gone.Contains(bg);
+			}
+		}
+		Assert.True(again);
 	}
 
 	[Fact]
