@@ -218,6 +218,7 @@ public class GameEvents : MonoBehaviour
         AchievementHandler.instance.CheckAchiev(eAchievements.YouAreNotAlone);
 
         AndroidSocialGate.StartShareIntent("#TheBalloons!", ShareMessage, tex, "");
+        Destroy(tex);
 
         if (SharePause != null)
         {
@@ -802,6 +803,7 @@ public class GameEvents : MonoBehaviour
         seconds += TimeDifference.Seconds;
         seconds += TimeDifference.Minutes * 60;
         seconds += TimeDifference.Hours   * 3600;
+        seconds += TimeDifference.Days    * 86400;
         return (seconds < 0) ? seconds * -1 : seconds;
     }
 

@@ -1108,7 +1108,7 @@ public class GameManager : MonoBehaviour {
 
 		TutorialMessage.SetActive(true);
 		RightLabel.gameObject.SetActive(false);
-		PlayerController.instance.jumpForceY = PlayerController.instance.jumpForceY + OriginalJumpForce;
+		PlayerController.instance.jumpForceY = OriginalJumpForce;
 
 		if (TutorialTapEvent != null)
 		{
@@ -1431,8 +1431,8 @@ public class GameManager : MonoBehaviour {
 		{
 			string Balloon = PlayerPrefs.GetString("OLDPLAYER");
 			if (PlayerPrefs.GetString("OLDPLAYER") == "998Gifty") {
-				PlayerPrefs.SetString("PLAYER", PlayerPrefs.GetString("001MAGENTA"));
-				PlayerPrefs.SetString("OLDPLAYER", PlayerPrefs.GetString("001MAGENTA"));
+				PlayerPrefs.SetString("PLAYER", players[0].name);
+				PlayerPrefs.SetString("OLDPLAYER", players[0].name);
 			}else
 			{ 
 				PlayerPrefs.SetString("PLAYER", PlayerPrefs.GetString("OLDPLAYER"));
@@ -1868,7 +1868,7 @@ public class GameManager : MonoBehaviour {
 
 	public void ShowPresentPanel()
 	{
-		bool found = false;
+		bool found = true;
 		for (int i = 0; _players.Length - 2 > i; i++)
 		{
 			Debug.Log(_players[i] + " unlucked: " + PlayerPrefs.GetInt(_players[i].ToUpper()));

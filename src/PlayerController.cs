@@ -567,7 +567,7 @@ public class PlayerController : MonoBehaviour {
     /// </summary>
     public void Explode(Vector3 contactPoint)
     {
-        if(ExplodeEvent!=null) {ExplodeEvent.Invoke((contactPoint-transform.position).normalized);}
+        if(!die && !_invincible && ExplodeEvent!=null) {ExplodeEvent.Invoke((contactPoint-transform.position).normalized);}
         GameManager.instance.SetCoinsToContinue();
         int _currentCoins = PlayerPrefs.GetInt("Coins");
         int _minimumCoinsToShowContinue = GameManager.instance._coinsToContinue;

@@ -12,6 +12,12 @@ public class RestorePurchasesManager : MonoBehaviour
         HyperStoreManager.successCall += OnPurchaseFailed;
     }
 
+    void OnDestroy()
+    {
+        HyperStoreManager.successCall -= OnPurchaseSucesfull;
+        HyperStoreManager.successCall -= OnPurchaseFailed;
+    }
+
     public void TryPurchase()
     {
         // Buys whichever product the character selection screen last stored.

@@ -74,7 +74,8 @@ public class JobTests
 		Assert.Equal(Play.Game.score + "m", Play.Text("scoreText"));
 
 		Play.Game.score = 49;
-		play.Hold(Play.Balloon.transform.position + new Vector3(0, 3, 0));
+		Play.Balloon.transform.position += new Vector3(0, 3, 0);
+		Engine.Frame();
 		Assert.Equal(50, Play.Game.score);
 		Assert.Equal(1, PlayerPrefs.GetInt("ACHIEVEMENT_Takeoff"));
 	}
