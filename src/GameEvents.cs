@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -177,9 +176,6 @@ public class GameEvents : MonoBehaviour
         }
         HideScreenShotObjects();
 
-        GameObject FaceButton    = GameObject.Find("FacebookButton");
-        GameObject TwitterButton = GameObject.Find("TwitterButton");
-        GameObject CloseButton   = GameObject.Find("CloseButton");
         GameObject GameOver      = GameObject.Find("GameOver");
         GameObject Coins         = GameObject.Find("Coins");
         GameOver.GetComponent<RectTransform>().localPosition = new Vector3(GameOver.GetComponent<RectTransform>().localPosition.x, 0.08f, 0);
@@ -253,8 +249,6 @@ public class GameEvents : MonoBehaviour
     {
         Vector3 PlayerPosition = Camera.main.WorldToScreenPoint(PlayerController.instance.transform.position);
         Texture2D tex;
-        int width = Screen.width;
-        int height = Screen.height;
         int FixedWidth = (Screen.width / 20) * 7;
         int FixedHeight = (Screen.height / 20) * 5;
         Vector2 ScreenshotCords = new Vector2();
@@ -304,8 +298,7 @@ public class GameEvents : MonoBehaviour
             lCanvas.SetActive(true);
         }
         yield return null;
-        float pauseEndTime = Time.realtimeSinceStartup + 5;
-        pauseEndTime = Time.realtimeSinceStartup + 0.1f;
+        float pauseEndTime = Time.realtimeSinceStartup + 0.1f;
         while (Time.realtimeSinceStartup < pauseEndTime)
         {
             yield return 0;
@@ -833,7 +826,7 @@ public class GameEvents : MonoBehaviour
                     TimeSpan timeLeft = GetGiftyDate() - DateTime.Now;
                     if (timeLeft.TotalSeconds > 0)
                     {
-                        int NotifID = UM_NotificationController.Instance.ScheduleLocalNotification("The Balloons", GiftyTimes[0].Message, (int)timeLeft.TotalSeconds);
+                        UM_NotificationController.Instance.ScheduleLocalNotification("The Balloons", GiftyTimes[0].Message, (int)timeLeft.TotalSeconds);
                     }
                     
                 }

@@ -489,7 +489,7 @@ public class GameManager : MonoBehaviour {
 			yield return null;
 		}
 
-		string HardPopUp = DataHolder.instance.GetCommand("HARD_POP_SHOW");
+		DataHolder.instance.GetCommand("HARD_POP_SHOW");
 
 		if (PlayerPrefs.HasKey("HARD_MODE_POP") && !GameEvents.instance.FirstGiftyBanner.activeInHierarchy && !GameEvents.instance.AskNotificationsWindow.gameObject.activeInHierarchy)
 		{
@@ -802,7 +802,7 @@ public class GameManager : MonoBehaviour {
 			yield return new WaitForSeconds(0.15f);
 		}
 
-		string gameScene = DataHolder.instance.GetCommand("GAME_SCENE");
+		DataHolder.instance.GetCommand("GAME_SCENE");
 		yield return new WaitForSeconds(delay);
 		while (MusicManager._instance == null)
 		{
@@ -1004,8 +1004,6 @@ public class GameManager : MonoBehaviour {
 
 	IEnumerator NormalStart () {
 
-
-		bool inverted = PlayerPrefs.GetInt("PlayerDirection") == 1 ? true : false;
 		if (!isTutorial)
 		{
 			PlayerController.instance.GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, 300f));
@@ -1028,8 +1026,6 @@ public class GameManager : MonoBehaviour {
 
 		yield return new WaitForSeconds(0.05f);
 		PlayerController.instance.ForceStartFlag();
-
-		bool InvertedState = inverted;
 
 		yield return new WaitForSeconds(0.05f);
 
@@ -1429,7 +1425,6 @@ public class GameManager : MonoBehaviour {
 		int total = coins - StartCoins > 0 ? coins - StartCoins : 0;
 		if (isGifty)
 		{
-			string Balloon = PlayerPrefs.GetString("OLDPLAYER");
 			if (PlayerPrefs.GetString("OLDPLAYER") == "998Gifty") {
 				PlayerPrefs.SetString("PLAYER", players[0].name);
 				PlayerPrefs.SetString("OLDPLAYER", players[0].name);
@@ -1872,7 +1867,6 @@ public class GameManager : MonoBehaviour {
 		for (int i = 0; _players.Length - 2 > i; i++)
 		{
 			Debug.Log(_players[i] + " unlucked: " + PlayerPrefs.GetInt(_players[i].ToUpper()));
-			int aux = PlayerPrefs.GetInt(_players[i].ToUpper());
 			if (PlayerPrefs.GetInt(_players[i].ToUpper()) != 1)
 			{
 				found = false;

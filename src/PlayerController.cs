@@ -468,14 +468,14 @@ public class PlayerController : MonoBehaviour {
                 if(facingLeft)
                 {
                     var containerPosition = new Vector3(transform.position.x + _airOffSet.x, transform.position.y + _airOffSet.y, 0);
-                    var container = ObjectPoolExtensions.Spawn(_air, containerPosition);
+                    ObjectPoolExtensions.Spawn(_air, containerPosition);
                 }
 
                 else
                 {
                     // Facing right mirrors the air offset on x, matching the puff's flipped scale.
                     var containerPosition = new Vector3(transform.position.x + (_airOffSet.x * -1), transform.position.y + _airOffSet.y, 0);
-                    var container1 = ObjectPoolExtensions.Spawn(_air, containerPosition);
+                    ObjectPoolExtensions.Spawn(_air, containerPosition);
                 }
             }
             if(MoveEvent!=null) {MoveEvent.Invoke();}
@@ -676,8 +676,7 @@ public class PlayerController : MonoBehaviour {
 	{
         AddDead();
         
-	    float tmpTime = animator.GetCurrentAnimatorStateInfo(0).length; 
-        tmpTime = 0.5f;
+	    float tmpTime = 0.5f;
         yield return new WaitForSeconds (tmpTime);
         if(DieEvent!=null) {DieEvent.Invoke();}
 
