@@ -338,7 +338,7 @@ public class GameEvents : MonoBehaviour
     public void SetControllerInverted(bool Value)
     {
         PlayerPrefs.SetInt("ControlSelected", 1);
-        PlayerPrefs.SetInt("PlayerDirection",(Value == true)? 1:0);
+        PlayerPrefs.SetInt("PlayerDirection", Value ? 1 : 0);
         PlayerController.instance.inverted = Value;
         HideControlWindow();
     }

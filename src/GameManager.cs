@@ -838,12 +838,12 @@ public class GameManager : MonoBehaviour {
 				isGiftyPick = players[rndm].name.ToUpper().Contains("GIFTY");
 			}
 		
-			player = (GameObject)Instantiate(players[rndm]);
+			player = Instantiate(players[rndm]);
 			selectedPlayer = players[rndm].name;
 		}
 		else {
 
-			player = (GameObject)Instantiate(System.Array.Find( players, item => item.name == selectedPlayer));
+			player = Instantiate(System.Array.Find( players, item => item.name == selectedPlayer));
 		}
 
 		player.transform.parent = playerParent.transform;

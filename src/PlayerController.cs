@@ -394,7 +394,7 @@ public class PlayerController : MonoBehaviour {
         }
 
         // Stored value 1 means inverted controls; a missing key is first written as 1.
-        inverted = (PlayerPrefs.GetInt("PlayerDirection") == 1)? true: false;
+        inverted = PlayerPrefs.GetInt("PlayerDirection") == 1;
     }
 
     public void Blow()
