@@ -1205,13 +1205,13 @@ public class GameManager : MonoBehaviour {
 		{
 			if (PlayerPrefs.HasKey("009Rock_Count"))
 			{
-				int isntances = PlayerPrefs.GetInt("009Rock_Count");
-				if (isntances >= 10)
+				int instances = PlayerPrefs.GetInt("009Rock_Count");
+				if (instances >= 10)
 				{
 					AchievementHandler.instance.CheckAchiev(eAchievements.RoughBalloon);
 				}
 				else {
-					PlayerPrefs.SetInt("009Rock_Count", isntances + 1);
+					PlayerPrefs.SetInt("009Rock_Count", instances + 1);
 				}
 			}
 			else

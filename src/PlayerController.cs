@@ -62,8 +62,8 @@ public class PlayerController : MonoBehaviour {
     private bool inWaterfall;
     
     /// <summary>
-    /// ExplodeEvent, WallHit-free events like CoinCollect and WaterfallHit pass a normalized
-    /// direction from the player, while ColliderContactEvent passes a world contact point.
+    /// ExplodeEvent, CoinCollectEvent and WaterfallHitEvent pass a normalized direction from the
+    /// player, WallHitEvent passes what WallHit is given, and ColliderContactEvent a world contact point.
     /// </summary>
     public delegate void ContactEvent(Vector3 contactPoint);
     public delegate void PlayerEvent();
